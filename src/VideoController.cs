@@ -88,8 +88,8 @@ public class VideoController : MonoBehaviour
     public float passiveMoneyIndex1 => BalanceSheet.Instance.baseCloudData.passiveMoneyIndex1;
 
     /// <summary>
-    /// Example: 40 videos, 10 minutes away and passiveMoneyIndex1 100 give 1.1 / 10 * 100 = 11.
-    /// Gaps under a minute count as 1, which also avoids division by zero.
+    /// Example: 40 videos, 10 minutes away and passiveMoneyIndex1 100 give 1.1 * 10 * 100 = 1100.
+    /// Gaps under a minute count as 1.
     /// </summary>
     private void AdditionalMoney()
     {
@@ -100,7 +100,7 @@ public class VideoController : MonoBehaviour
             var tSpan = DateTime.Now.Subtract(lasGameOpening);
 
             var lostMinutes = (float)tSpan.TotalMinutes;
-            additionalViews = (int)((1 +  (float)videos.Count / 400.0f) / Mathf.Max(lostMinutes, 1) * passiveMoneyIndex1);
+            additionalViews = (int)((1 +  (float)videos.Count / 400.0f) * Mathf.Max(lostMinutes, 1) * passiveMoneyIndex1);
             if (additionalViews > 0)
             {
                 additionalViewsText.text = "YOU'VE GOT " + additionalViews + " MONEY";
@@ -149,8 +149,8 @@ public class VideoController : MonoBehaviour
     }
 
     /// <summary>
-    /// Here the range includes the last theme. The loop ends only when the slot changes, so at
-    /// least one theme must be outside the trend list.
+    /// The loop ends only when the slot changes, so at least one theme must be outside the trend
+    /// list.
     /// </summary>
     public void NewTrend()
     {
@@ -159,7 +159,7 @@ public class VideoController : MonoBehaviour
         VideoTheme theme = past;
         while (trendThemes[random] == past)
         {
-            theme = (VideoTheme)UnityEngine.Random.Range(0, themesCount);
+            theme = (VideoTheme)UnityEngine.Random.Range(0, themesCount - 1);
             if (!trendThemes.Contains(theme))
                 trendThemes[random] = theme;
         }

@@ -124,7 +124,8 @@ public class VideoPanel : MonoBehaviour
                         float _editingTime = Player.Instance.GetAbility<MakeVideoAbility>().EditingDuration();
                         // Adding and then subtracting Now gives just the editing time. Example: 95
                         // seconds shows 01:35.
-                        TimeSpan _timeToEnd = new TimeSpan(DateTime.Now.AddSeconds(_editingTime).Subtract(DateTime.Now).Ticks);
+                        DateTime _now = DateTime.Now;
+                        TimeSpan _timeToEnd = new TimeSpan(_now.AddSeconds(_editingTime).Subtract(_now).Ticks);
                         buttonText.text = buttonTextPrefix + "\n" + string.Format("{0:D2}:{1:D2}", _timeToEnd.Minutes, _timeToEnd.Seconds);
                     }
                 }
@@ -230,6 +231,7 @@ public class VideoPanel : MonoBehaviour
                 VideoController.Instance.SaveVideos();
 
                 UIController.Instance.UpdateMoney();
+                CheckPublish();
 
                 Update();
 
