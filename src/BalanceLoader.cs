@@ -26,6 +26,10 @@ public class BalanceLoader : MonoBehaviour {
 	public void LoadBalance() {
 		GBNHZinit.AddOnLoadListener(OnLoadEnded);
 	}
+
+	void OnDestroy() {
+		GBNHZinit.RemoveOnLoadListener(OnLoadEnded);
+	}
 	public static Dictionary<string,AbilityItem>abilitiesShop=new Dictionary<string, AbilityItem>();
 	public static bool shopLoad = false;
 

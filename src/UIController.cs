@@ -105,8 +105,8 @@ public class UIController : MonoBehaviour
         // game leaves the Game state, and the panel is destroyed either way.
         while (t + 1f > Time.realtimeSinceStartup && GameManager.Instance.state == GameManager.GameState.Game)
         {
-            panel.transform.position = Vector3.Lerp(panel.transform.position, channelButton.position + Vector3.down * 50f, Time.deltaTime * 8f);
-            panel.transform.localScale = Vector3.Lerp(panel.transform.localScale, Vector3.zero, Time.deltaTime * 6f);
+            panel.transform.position = Vector3.Lerp(panel.transform.position, channelButton.position + Vector3.down * 50f, Time.unscaledDeltaTime * 8f);
+            panel.transform.localScale = Vector3.Lerp(panel.transform.localScale, Vector3.zero, Time.unscaledDeltaTime * 6f);
             yield return null;
         }
         Destroy(panel.gameObject);

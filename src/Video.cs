@@ -43,6 +43,7 @@ public class Video
         themes.Add(theme2);
         createdTime = DateTime.Now;
         editingDuration = _editingDuration;
+        views = viewsCount;
     }
 
     private void Start()
@@ -77,7 +78,7 @@ public class Video
         var theme = 1f
                         + topicIndex *themeAddition;
         Debug.Log("theme = " + theme);
-        var trending = 1f + skillTopicIndex * (ThemeTrendingAbility(themes[0].Value) + skillTopicIndex * ThemeTrendingAbility(themes[1].Value));
+        var trending = 1f + skillTopicIndex * (ThemeTrendingAbility(themes[0].Value) + ThemeTrendingAbility(themes[1].Value));
         Debug.Log("trending = " + trending);
         views = (int)(subs * theme * trending);
         Debug.Log("views = " + views);

@@ -47,9 +47,9 @@ public class VideoController : MonoBehaviour
         if (themes == null || themes.Count == 0)
         {
             themes = new List<VideoThemeContainer>();
-            for (int i = 0; i < themes.Count; i++)
+            for (int i = 0; i < Enum.GetValues(typeof(VideoTheme)).Length; i++)
             {
-                themes[i] = new VideoThemeContainer();
+                themes.Add(new VideoThemeContainer());
             }
         }
         // Each container's theme is its list index, so the inspector list must follow enum order.

@@ -27,12 +27,12 @@ public class RuleTests
 
         var video = new Video(VideoTheme.Theme1, VideoTheme.Theme2, 0, 0);
         video.Publish();
-        Assert.Equal(140, video.views);
+        Assert.Equal(156, video.views);
         Assert.InRange(video.subscribers, 2, 3);
 
         var shocking = new Video(VideoTheme.Theme11, VideoTheme.Theme1, 0, 0);
         shocking.Publish();
-        Assert.Equal(249, shocking.views);
+        Assert.Equal(291, shocking.views);
     }
 
     [Fact]

@@ -159,7 +159,8 @@ namespace UnityEngine
         public static void Frame()
         {
             float now = Time.realtimeSinceStartup;
-            Time.deltaTime = (now - lastFrame) * Time.timeScale;
+            Time.unscaledDeltaTime = now - lastFrame;
+            Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
             Time.time += Time.deltaTime;
             lastFrame = now;
             Coroutine[] running = coroutines.ToArray();
