@@ -107,8 +107,8 @@ public class Video
         }
 
         Debug.Log(theme);
-        var ThemesKnowledgeAbility = Player.Instance.GetAbilities<ThemeKnowledgeAbility>();
-        var ThemeKnowledgeAbility = ThemesKnowledgeAbility.Find(o => o.theme == theme);
-        return ThemeKnowledgeAbility.level;
+        var themeKnowledgeAbilities = Player.Instance.GetAbilities<ThemeKnowledgeAbility>();
+        var themeKnowledgeAbility = themeKnowledgeAbilities.Find(o => o.theme == theme);
+        return themeKnowledgeAbility.level;
     }
 }

@@ -95,9 +95,9 @@ public class VideoController : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("lastGameOpening"))
         {
-            var lasGameOpeningBinary = Convert.ToInt64(PlayerPrefs.GetString("lastGameOpening"));
-            var lasGameOpening = DateTime.FromBinary(lasGameOpeningBinary);
-            var tSpan = DateTime.Now.Subtract(lasGameOpening);
+            var lastGameOpeningBinary = Convert.ToInt64(PlayerPrefs.GetString("lastGameOpening"));
+            var lastGameOpening = DateTime.FromBinary(lastGameOpeningBinary);
+            var tSpan = DateTime.Now.Subtract(lastGameOpening);
 
             var lostMinutes = (float)tSpan.TotalMinutes;
             additionalViews = (int)((1 +  (float)videos.Count / 400.0f) * Mathf.Max(lostMinutes, 1) * passiveMoneyIndex1);
@@ -174,8 +174,8 @@ public class VideoController : MonoBehaviour
     private bool KnownTheme()
     {
         float lev = Player.Instance.GetAbility<ThemeAbility>().level;
-        var balance = 0.1f + gossipsIndex * lev;
-        return UnityEngine.Random.value <= balance;
+        var chance = 0.1f + gossipsIndex * lev;
+        return UnityEngine.Random.value <= chance;
     }
 
 
