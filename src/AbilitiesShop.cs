@@ -13,7 +13,7 @@ public class AbilitiesShop : MonoBehaviour {
 	public static AbilitiesShop Instance {
 		get {
 			if (instance == null) {
-				instance = FindObjectOfType (typeof(AbilitiesShop)) as AbilitiesShop;
+				instance = FindObjectOfType<AbilitiesShop> ();
 			}
 			return instance;
 		}
@@ -50,8 +50,7 @@ public class AbilitiesShop : MonoBehaviour {
 	string AbilityName(Ability ability){
 		// Keys use the full type name, so abilities of one type share a key and renaming the type
 		// loses saved progress.
-		string s = "Ability_" + ability.GetType ().FullName;
-		return s;
+		return "Ability_" + ability.GetType ().FullName;
 	}
 
 	void LoadPlayerPrefs(){

@@ -174,13 +174,8 @@ public class UIController : MonoBehaviour
     IEnumerator ProgressBarCoroutine(float startValue, float targetValue, float duration, bool ignoreTimeScale)
     {
         float t = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
-        // Progress is interpolated linearly by elapsed time. Example: start 0.2, target 1, halfway
-        // through gives 0.6.
         while (t + duration > (ignoreTimeScale ? Time.realtimeSinceStartup : Time.time))
         {
-            float currentTime = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
-            float timeProgress = (currentTime - t) / duration;
-            float progress = startValue + (targetValue - startValue) * timeProgress;
             yield return null;
         }
 

@@ -34,8 +34,7 @@ public class UpgradableAbility : MonoBehaviour {
 		foreach (Ability a in Player.Instance.abilities) {
 			if (a == null)
 				continue;
-			string s = a.GetType ().FullName;
-			if (string.Equals (s, abilityTypeName)) {
+			if (string.Equals (a.GetType ().FullName, abilityTypeName)) {
 				ability = a;
 				break;
 			}

@@ -100,7 +100,7 @@ public class VideoController : MonoBehaviour
             var tSpan = DateTime.Now.Subtract(lastGameOpening);
 
             var lostMinutes = (float)tSpan.TotalMinutes;
-            additionalViews = (int)((1 +  (float)videos.Count / 400.0f) * Mathf.Max(lostMinutes, 1) * passiveMoneyIndex1);
+            additionalViews = (int)((1 +  videos.Count / 400.0f) * Mathf.Max(lostMinutes, 1) * passiveMoneyIndex1);
             if (additionalViews > 0)
             {
                 additionalViewsText.text = "YOU'VE GOT " + additionalViews + " MONEY";

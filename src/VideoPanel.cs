@@ -81,7 +81,6 @@ public class VideoPanel : MonoBehaviour
     void OnEnable()
     {
         Update();
-        int _statusesCount = Enum.GetNames(typeof(VideoStatus)).Length;
     }
 
     /// <summary>
@@ -125,7 +124,7 @@ public class VideoPanel : MonoBehaviour
                         // Adding and then subtracting Now gives just the editing time. Example: 95
                         // seconds shows 01:35.
                         DateTime _now = DateTime.Now;
-                        TimeSpan _timeToEnd = new TimeSpan(_now.AddSeconds(_editingTime).Subtract(_now).Ticks);
+                        TimeSpan _timeToEnd = _now.AddSeconds(_editingTime).Subtract(_now);
                         buttonText.text = buttonTextPrefix + "\n" + string.Format("{0:D2}:{1:D2}", _timeToEnd.Minutes, _timeToEnd.Seconds);
                     }
                 }
@@ -134,7 +133,7 @@ public class VideoPanel : MonoBehaviour
                 {
                     // The extra second keeps the timer from reading 00:00 while editing is still
                     // running.
-                    TimeSpan _timeToEnd = new TimeSpan(video.createdTime.AddSeconds(video.editingDuration + 1).Subtract(DateTime.Now).Ticks);
+                    TimeSpan _timeToEnd = video.createdTime.AddSeconds(video.editingDuration + 1).Subtract(DateTime.Now);
                     buttonText.text = string.Format("{0:D2}:{1:D2}", _timeToEnd.Minutes, _timeToEnd.Seconds);
 
                     float _secondsLeft = (float)_timeToEnd.TotalSeconds;

@@ -28,9 +28,9 @@ public class VideoThemeSelecter : MonoBehaviour
     {
         if (theme != null)
         {
-            image.sprite = VideoController.Instance.themes.Find(o => o.theme == (VideoTheme)theme).sprite;
+            image.sprite = VideoController.Instance.themes.Find(o => o.theme == theme).sprite;
             if (textLabel != null)
-                textLabel.text = VideoController.Instance.themes[(int)theme.Value].name.ToString();
+                textLabel.text = VideoController.Instance.themes[(int)theme.Value].name;
         }
         else if (!trending)
         {
@@ -130,7 +130,7 @@ public class VideoThemeSelecter : MonoBehaviour
                 {
                     label = Instantiate(VideoController.Instance.themeLabel, VideoController.Instance.themeLabelContainer);
                     var textComponent = label.GetComponentInChildren<Text>(true);
-                    textComponent.text = VideoController.Instance.themes[(int)theme.Value].name.ToString();
+                    textComponent.text = VideoController.Instance.themes[(int)theme.Value].name;
                 }
             }
         }

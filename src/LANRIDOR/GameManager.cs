@@ -325,7 +325,6 @@ namespace LANRIDOR
 			float ttl = Time.realtimeSinceStartup + duration;
 			while(ttl > Time.realtimeSinceStartup) 
 			{
-				float progress = duration - ttl + Time.realtimeSinceStartup;
 				yield return null;
 			}
 		}
